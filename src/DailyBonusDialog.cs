@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class DailyBonusDialog : MonoBehaviour {
+
+    public Text Description;
+    private int bonusAmount;
+    private HomeMenuUI tmp;
+    // Use this for initialization
+    void Start () {
+        SoundManager.instance.DailyBonusSound();
+        tmp = FindObjectOfType<HomeMenuUI>();
+        bonusAmount = GameManager.GetDailyBonus();
+        GameManager.instance.user.AddChips(bonusAmount);
+        GameManager.instance.SetPlayerChips(GameManager.instance.user.chips);
+        Description.text = "You received " + bonusAmount.ToString() + " chips !!";
+        GameManager.instance.giftReceived = true;
+        GameManager.instance.SetGiftReceived(DateTime.Now);
+    }
+
+    private void OnDisable()
+    {
+        tmp = null;
+    }
+    //Close the dialog box and back to game
+    public void Close()
+    {
+        Time.timeScale = 1f;
+        SoundManager.instance.ButtonClickSound();
+        if (tmp != null)
+        {
+            tmp.ShowChips();
+        }
+        this.gameObject.SetActive(false);
+    }
+
+    public void Okay()
+    {
+        Time.timeScale = 1f;
+        SoundManager.instance.DailyBonusSound();
+        if (tmp != null)
+        {
+            tmp.ShowChips();
+        }
+        this.gameObject.SetActive(false);
+    }
+}

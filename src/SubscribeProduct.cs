@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+
+public class SubscribeProduct : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+}
