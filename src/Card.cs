@@ -14,23 +14,15 @@ public enum RankType {
 	Nine,
 	Eleven,
 	Twelve,
-	Thirtheen,
-	Fourteen,
-	Fiveteen,
-	Sixteen,
-	Seventeen,
-	Eighteen,
-	Nineteen,
-	Twenty,
-	Two1,
-	Two2
+	Thirtheen
 }
 
 public enum SuitType {
 	None,
-	Hearts,
-    Spades,
-	Clubs
+	Heart,
+    Spade,
+	Diamond,
+	Club
 }
 
 public class Card : System.IComparable {
