@@ -181,6 +181,7 @@ quit                  quit (so does the end of the input)";
             if (text != null && text.text.Length > 0) shows.Add("\"" + text.text + "\"");
             if (fancy != null && fancy.text.Length > 0) shows.Add("\"" + fancy.text + "\"");
             if (image != null && image.sprite != null) shows.Add("[" + image.sprite.name + (image.color.a == 0 ? ", hidden" : "") + "]");
+            if (go.GetComponent<UserHandCardSelection>() is UserHandCardSelection card && card.isRaised) shows.Add("(raised)");
             if (button != null) shows.Add(button.enabled && button.interactable ? "(button)" : "(button, disabled)");
             if (toggle != null) shows.Add(toggle.isOn ? "(toggle on)" : "(toggle off)");
             if (slider != null) shows.Add("(slider " + slider.value + " of " + slider.minValue + ".." + slider.maxValue + ")");
