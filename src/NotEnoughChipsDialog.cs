@@ -17,6 +17,14 @@ public class NotEnoughChipsDialog : MonoBehaviour {
         rewardBasedVideo = ads.rewardBasedVideo;
     }
 
+    private void OnDestroy()
+    {
+        if (rewardBasedVideo != null)
+        {
+            rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        }
+    }
+
     public void Close()
     {
         Time.timeScale = 1;

@@ -137,7 +137,7 @@ quit                  quit (so does the end of the input)";
 
     static bool Named(GameObject go, string name)
     {
-        return go.name == name || Path(go).EndsWith("/" + name);
+        return Path(go) == name || Path(go).EndsWith("/" + name);
     }
 
     static string Path(GameObject go)
@@ -178,8 +178,8 @@ quit                  quit (so does the end of the input)";
             Slider slider = go.GetComponent<Slider>();
             InputField input = go.GetComponent<InputField>();
             Dropdown dropdown = go.GetComponent<Dropdown>();
-            if (text != null && text.text.Length > 0) shows.Add("\"" + text.text + "\"");
-            if (fancy != null && fancy.text.Length > 0) shows.Add("\"" + fancy.text + "\"");
+            if (text != null && !string.IsNullOrEmpty(text.text)) shows.Add("\"" + text.text + "\"");
+            if (fancy != null && !string.IsNullOrEmpty(fancy.text)) shows.Add("\"" + fancy.text + "\"");
             if (image != null && image.sprite != null) shows.Add("[" + image.sprite.name + (image.color.a == 0 ? ", hidden" : "") + "]");
             if (go.GetComponent<UserHandCardSelection>() is UserHandCardSelection card && card.isRaised) shows.Add("(raised)");
             if (button != null) shows.Add(button.enabled && button.interactable ? "(button)" : "(button, disabled)");

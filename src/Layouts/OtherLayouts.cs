@@ -48,8 +48,10 @@ public static partial class Layouts
         return new[] { rank, suit };
     }
 
+    /// <summary>The hand check screen; its seats are GameManager's players.</summary>
     static void AlgorithmCheckScreen()
     {
+        Keepers();
         var check = Node<AlgorithmCheck>("AlgorithmCheck", null);
         string[] suits = Enumerable.Range(0, 4).Select(check.getSuit).ToArray();
         var pickers = new List<Dropdown>();

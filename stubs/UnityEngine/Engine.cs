@@ -118,6 +118,7 @@ namespace UnityEngine
             QuitRequested = false;
             ExceptionCount = 0;
             Time.Reset();
+            SceneManager.ClearListeners();
             Application.persistentDataPath = dataPath;
             PlayerPrefs.Load();
         }

@@ -112,7 +112,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return Engine.ActiveObjects().FirstOrDefault(go => go.name == name || go.transform.Path.EndsWith("/" + name));
+            return Engine.ActiveObjects().FirstOrDefault(go => go.transform.Path == name || go.transform.Path.EndsWith("/" + name));
         }
 
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }

@@ -25,6 +25,12 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
         internal static void RaiseLoaded(Scene scene, LoadSceneMode mode) { sceneLoaded?.Invoke(scene, mode); }
         internal static void RaiseUnloaded(Scene scene) { sceneUnloaded?.Invoke(scene); }
+
+        internal static void ClearListeners()
+        {
+            sceneLoaded = null;
+            sceneUnloaded = null;
+        }
     }
 }
 
@@ -76,12 +82,22 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in persistentCalls.ToList())
             {
                 object[] arguments = call.arguments.Length > 0 ? call.arguments : args;
-                MethodInfo method = call.target.GetType().GetMethods()
-                    .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == arguments.Length
-                        && m.GetParameters().Select((p, i) => arguments[i] == null || p.ParameterType.IsInstanceOfType(arguments[i])).All(ok => ok));
+                MethodInfo method = Fitting(call, arguments);
+                if (method == null && call.arguments.Length == 0)
+                {
+                    arguments = new object[0];
+                    method = Fitting(call, arguments);
+                }
                 Engine.Safe(() => Invoke(method, call.target, arguments));
             }
             foreach (Delegate d in calls.ToList()) Engine.Safe(() => d.DynamicInvoke(args));
+        }
+
+        static MethodInfo Fitting(PersistentCall call, object[] arguments)
+        {
+            return call.target.GetType().GetMethods().FirstOrDefault(m => m.Name == call.methodName
+                && m.GetParameters().Length == arguments.Length
+                && m.GetParameters().Select((p, i) => arguments[i] == null || p.ParameterType.IsInstanceOfType(arguments[i])).All(ok => ok));
         }
 
         static void Invoke(MethodInfo method, object target, object[] arguments)
