@@ -119,7 +119,7 @@ public class RuleTests : GameTest
         GameManager.numberOfCardInGame = cardsInGame;
         Game.CurrentTablePoints = 11;
         Game.CurrentTableChips = 500;
-        GameObject results = Find<UserHands>("UserHandsCanvas").ResultCanvas;
+        GameObject results = Find<UserHands>("MakeHandsPanel").ResultCanvas;
         results.SetActive(true);
         return results.GetComponent<GameResultInteraction>();
     }
@@ -347,5 +347,36 @@ public class RuleTests : GameTest
         Assert.False(Shown("GameEndDialog(Clone)"));
         Run("click NotEnoughChipsToPlayAgainDialog/Close");
         Assert.Equal("Home", Engine.ActiveScene);
+    }
+
+    [Fact]
+    public void Back_key_on_the_results_closes_the_quit_dialog_and_home_opens_a_new_one()
+    {
+        Start("Home", "player_playing_firsttime=false");
+        StartTable();
+        Run("click MakeHands", "wait 1");
+        MakeHands(5);
+        Run("click Continue", "click Results/Home", "wait 0.1");
+        GameObject first = GameObject.Find("QuitGameDialog");
+        Run("key escape", "wait 0.1");
+        Assert.True(first == null);
+        Assert.False(Shown("QuitGameDialog") || Shown("QuitGameDialog(Clone)"));
+        Run("click Results/Home");
+        Assert.True(Shown("Results/QuitGameDialog"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void Store_opens_again_after_a_game_and_a_return_home()
+    {
+        Start("Home", "player_playing_firsttime=false");
+        StartTable();
+        Run("click Home", "click Confirm", "wait 1");
+        Assert.Equal("Home", Engine.ActiveScene);
+        Game.user.chips = 1000;
+        Run("click Play", "click Purchase", "click 100000 Chips");
+        Assert.True(Shown("Store"));
+        Assert.Equal("Purchase Failed", TextOf("ProgressText"));
+        NoExceptions();
     }
 }

@@ -69,9 +69,9 @@ public static partial class Layouts
     {
         Node<GoogleAd>("GoogleAd", null);
         GameObject canvas = Node("UserHandsCanvas");
-        var hands = canvas.AddComponent<UserHands>();
-        hands.UserHandCanvas = Node("MakeHandsPanel", canvas);
-        GameObject panel = hands.UserHandCanvas;
+        GameObject panel = Node("MakeHandsPanel", canvas);
+        var hands = panel.AddComponent<UserHands>();
+        hands.UserHandCanvas = panel;
         GameObject cards = CardPanel("Cards", panel, new Vector2(1200, 160), new Vector3(0, -300, 0));
         cards.SetActive(true);
         for (int i = 0; i < 18; i++)
