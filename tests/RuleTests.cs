@@ -379,4 +379,17 @@ public class RuleTests : GameTest
         Assert.Equal("Purchase Failed", TextOf("ProgressText"));
         NoExceptions();
     }
+
+    [Fact]
+    public void A_rewarded_ad_after_a_return_home_pays_once()
+    {
+        Start("Home", "player_chips=1000");
+        Run("wait 3", "click Play", "click WatchAd", "wait 0.2", "click RewardDialog/Okay");
+        SceneManager.LoadScene("Home");
+        Run("wait 3");
+        Game.user.chips = 1000;
+        Run("click Play", "click WatchAd", "wait 0.2");
+        Assert.Equal("7000", Saved("player_chips"));
+        NoExceptions();
+    }
 }

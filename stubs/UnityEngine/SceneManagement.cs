@@ -63,10 +63,12 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() { calls.Clear(); }
 
+        /// <summary>A copy for Instantiate: a listener on an object inside the copy is bound to its copy.</summary>
         internal UnityEventBase CloneFor(Dictionary<object, object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            copy.calls.AddRange(calls);
+            foreach (Delegate d in calls)
+                copy.calls.Add(d.Target != null && map.ContainsKey(d.Target) ? Delegate.CreateDelegate(d.GetType(), map[d.Target], d.Method) : d);
             foreach (PersistentCall call in persistentCalls)
                 copy.persistentCalls.Add(new PersistentCall
                 {
