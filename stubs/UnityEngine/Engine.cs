@@ -269,9 +269,10 @@ namespace UnityEngine
             {
                 if (!prefabs.ContainsKey(path))
                 {
+                    bool outer = buildingAsset;
                     buildingAsset = true;
                     try { prefabs[path] = prefabLayouts[path](); }
-                    finally { buildingAsset = false; }
+                    finally { buildingAsset = outer; }
                 }
                 return prefabs[path];
             }
