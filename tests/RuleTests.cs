@@ -392,4 +392,15 @@ public class RuleTests : GameTest
         Assert.Equal("7000", Saved("player_chips"));
         NoExceptions();
     }
+
+    [Fact]
+    public void The_nine_card_game_plays_three_hands_a_set_without_bonus()
+    {
+        Start("Home", "player_playing_firsttime=false");
+        PlayFirstSet("11", "9CardGame", 3);
+        Assert.Equal(3, new[] { Game.user, Game.ai1, Game.ai2 }.Sum(p => p.currentTablePoints));
+        Assert.All(new[] { Game.user, Game.ai1, Game.ai2 }, p => Assert.Equal(0, p.currentTableBonusPoints));
+        Assert.Equal("Table 9 Cards", Find<Image>("Results/Table").sprite.name);
+        NoExceptions();
+    }
 }

@@ -49,7 +49,7 @@ public static partial class Layouts
         ui.MakeUserHandsButton = Press("MakeHands", canvas, ui, "MakeUserHands");
         ui.glow = Node<Animator>("Glow", ui.MakeUserHandsButton.gameObject);
         ui.Hand_1 = Picture("TutorialHand", canvas, "Tutorial/Hand", false).gameObject;
-        ui.playButton = Node<Button>("Deal", canvas);
+        ui.playButton = Press("Deal", canvas, ui, "Play");
         ui.SettingsButton = Press("Settings", canvas, ui, "Settings");
         Press("Home", canvas, ui, "BackToHome");
         Press("ResetTable", canvas, ui, "ResetTable");

@@ -26,6 +26,7 @@ public static partial class Layouts
 
         GameObject canvas = Node("HomeCanvas");
         var home = canvas.AddComponent<HomeMenuUI>();
+        Press("Background", canvas, home, "OnBackgroundClick");
         home.chipsAmountText = Label("Chips", canvas);
         home.playerName = Label("PlayerName", canvas);
         home.profilePicture = Picture("Avatar", canvas);
@@ -55,7 +56,7 @@ public static partial class Layouts
         Press("Cancel", exit.gameObject, exit, "Cancel");
         Press("Confirm", exit.gameObject, exit, "Confirm");
         home.ExitAppDialog = exit.gameObject;
-        purchaser.inAppUi = StorePanel(canvas).gameObject;
+        purchaser.inAppUi = StorePanel(canvas, purchaser).gameObject;
     }
 
     /// <summary>GameManager, SoundManager, MusicManager and the push service, kept across screens.</summary>
@@ -131,6 +132,7 @@ public static partial class Layouts
     {
         var profile = DialogBox<PlayerProfileDialog>("PlayerProfileDialog", parent);
         GameObject box = profile.gameObject;
+        Press("Background", box, profile, "OnBackgroundClick");
         profile.defaultProfilePic = Art("Avatar/avatar 1");
         profile.profilePic = Picture("ProfilePic", box);
         Wire(profile.profilePic.gameObject.AddComponent<Button>(), profile, "EditPlayerAvatar");
@@ -231,7 +233,7 @@ public static partial class Layouts
         return howTo;
     }
 
-    static InAppUIManager StorePanel(GameObject parent)
+    static InAppUIManager StorePanel(GameObject parent, AppPurchaser purchaser)
     {
         var store = Node<InAppUIManager>("Store", parent, false);
         GameObject panel = store.gameObject;
@@ -241,6 +243,7 @@ public static partial class Layouts
             StoreItem(panel, pack.price + " Chips", pack.Id);
         }
         StoreItem(panel, "No Ads 1 Month", NoAdsProductId);
+        Press("RestorePurchases", panel, purchaser, "RestorePurchases");
         Press("CloseStore", panel, panel, "SetActive", false);
         store.dialog = DialogBox<ProgressDialog>("ProgressDialog", panel);
         store.progressDialog = store.dialog.gameObject;
