@@ -67,17 +67,23 @@ public class RuleTests : GameTest
 
     static readonly string[] throwNames = { "FirstThrow", "SecondThrow", "ThirdThrow" };
 
+    /// <summary>Three throws (rank and suit index per card, suits as the hand check screen lists them) and the winning throw.</summary>
+    public static readonly object[][] Tricks =
+    {
+        new object[] { "9 0 9 1 9 2", "9 0 9 1 9 3", "3 0 3 1 3 2", "SecondThrow" },
+        new object[] { "9 0 9 1 9 2", "9 0 9 1 9 3", "9 1 9 2 9 3", "ThirdThrow" },
+        new object[] { "9 0 9 1 9 2", "3 0 3 1 3 2", "9 1 9 2 9 3", "ThirdThrow" },
+        new object[] { "2 0 5 1 9 2", "2 1 5 2 9 3", "2 2 4 1 8 3", "SecondThrow" },
+        new object[] { "4 0 4 1 9 2", "5 0 5 1 9 2", "3 0 3 1 3 2", "ThirdThrow" },
+        new object[] { "10 0 11 1 12 2", "2 0 3 1 4 2", "2 0 5 1 9 2", "FirstThrow" },
+        new object[] { "2 0 5 0 9 0", "2 1 5 1 9 1", "2 0 4 1 8 2", "SecondThrow" },
+        new object[] { "7 0 7 1 7 2", "2 0 5 1 9 2", "3 0 6 1 10 2", "FirstThrow" },
+        new object[] { "2 0 5 0 9 0", "2 0 4 1 8 2", "2 1 5 1 9 1", "ThirdThrow" },
+        new object[] { "2 0 5 1 9 2", "2 0 3 0 4 0", "4 0 4 1 9 2", "SecondThrow" }
+    };
+
     [Theory]
-    [InlineData("9 0 9 1 9 2", "9 0 9 1 9 3", "3 0 3 1 3 2", "SecondThrow")]
-    [InlineData("9 0 9 1 9 2", "9 0 9 1 9 3", "9 1 9 2 9 3", "ThirdThrow")]
-    [InlineData("9 0 9 1 9 2", "3 0 3 1 3 2", "9 1 9 2 9 3", "ThirdThrow")]
-    [InlineData("2 0 5 1 9 2", "2 1 5 2 9 3", "2 2 4 1 8 3", "SecondThrow")]
-    [InlineData("4 0 4 1 9 2", "5 0 5 1 9 2", "3 0 3 1 3 2", "ThirdThrow")]
-    [InlineData("10 0 11 1 12 2", "2 0 3 1 4 2", "2 0 5 1 9 2", "FirstThrow")]
-    [InlineData("2 0 5 0 9 0", "2 1 5 1 9 1", "2 0 4 1 8 2", "SecondThrow")]
-    [InlineData("7 0 7 1 7 2", "2 0 5 1 9 2", "3 0 6 1 10 2", "FirstThrow")]
-    [InlineData("2 0 5 0 9 0", "2 0 4 1 8 2", "2 1 5 1 9 1", "ThirdThrow")]
-    [InlineData("2 0 5 1 9 2", "2 0 3 0 4 0", "4 0 4 1 9 2", "SecondThrow")]
+    [MemberData(nameof(Tricks))]
     public void Hand_check_decides_each_trick_case(string first, string second, string third, string winner)
     {
         Start("AlgorithmCheck");
@@ -93,6 +99,26 @@ public class RuleTests : GameTest
         }
         Run("click Check");
         Assert.Equal(winner, TextOf("Winner"));
+    }
+
+    [Theory]
+    [MemberData(nameof(Tricks))]
+    public void Results_give_each_trick_case_to_the_thrower_of_the_winning_hand(string first, string second, string third, string winner)
+    {
+        GameResultInteraction results = OpenResults(17);
+        var check = new GameObject("Check").AddComponent<AlgorithmCheck>();
+        Hand[] hands = new[] { first, second, third }.Select(t =>
+        {
+            int[] v = t.Split(' ').Select(int.Parse).ToArray();
+            var hand = new Hand(Enumerable.Range(0, 3).Select(c => new Card(v[2 * c], check.getSuit(v[2 * c + 1]))).ToList());
+            hand.typeOfHand = (HandType)Call(check, "GetHandType", hand);
+            return hand;
+        }).ToArray();
+        SetField(results, "disabled_Ai_Cards", new List<Image>());
+        Call(results, "ShowCurrentHandResult", hands[0], hands[1], hands[2], Game.user);
+        Player expected = new[] { Game.ai1, Game.ai2, Game.user }[System.Array.IndexOf(throwNames, winner)];
+        Assert.Same(expected, typeof(GameResultInteraction).GetField("currentWinnerOfTheHand", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null));
+        Assert.Equal(1, expected.currentTablePoints);
     }
 
     [Fact]
