@@ -66,7 +66,10 @@ quit                  quit (so does the end of the input)";
             case "look":
                 return Look();
             case "wait":
-                float seconds = float.Parse(rest, CultureInfo.InvariantCulture);
+                if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                {
+                    return "Usage: wait SECONDS";
+                }
                 for (int i = 0; i < Math.Round(seconds / Engine.FrameLength) && !Engine.QuitRequested; i++)
                 {
                     Engine.Frame();
