@@ -310,7 +310,7 @@ namespace UnityEngine
 
         static GameObject CopyObjects(GameObject source, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeFlag = source.activeFlag };
+            var copy = new GameObject(source.name) { tag = source.tag, activeFlag = source.activeFlag };
             map[source] = copy;
             foreach (Component c in source.components)
             {
