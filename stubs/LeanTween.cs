@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, linear, punch }
+public enum LeanTweenType { linear, punch }
 
 public class LTDescr
 {
