@@ -75,6 +75,11 @@ public class JobTests : GameTest
         Assert.NotSame(chosen, Game.ai1.avatar);
         Assert.NotSame(chosen, Game.ai2.avatar);
         NoExceptions();
+        Restart("Home");
+        Run("wait 0.1");
+        Assert.Equal("Zoe", TextOf("HomeCanvas/PlayerName"));
+        Assert.Equal("50000", TextOf("HomeCanvas/Chips"));
+        Assert.Equal("avatar 6", Find<Image>("HomeCanvas/Avatar").sprite.name);
     }
 
     [Fact]
