@@ -429,4 +429,19 @@ public class RuleTests : GameTest
         Assert.Equal("Table 9 Cards", Find<Image>("Results/Table").sprite.name);
         NoExceptions();
     }
+
+    [Fact]
+    public void The_remaining_card_can_be_taken_while_making_hands()
+    {
+        Start("Home", "player_playing_firsttime=false");
+        StartTable();
+        Card remaining = Game.ai1.cardList[0];
+        Game.ai1.cardList.RemoveAt(0);
+        Game.remainingCard = remaining;
+        Run("click MakeHands", "wait 1", "click MakeHandsPanel/RemainingCard", "wait 1");
+        Assert.Contains(remaining, Game.user.cardList);
+        Assert.False(Shown("MakeHandsPanel/RemainingCard"));
+        Assert.Same(remaining, Find<UserHandCardSelection>("Cards/17").card);
+        NoExceptions();
+    }
 }
