@@ -60,7 +60,6 @@ public abstract class GameTest : IDisposable
         }
         PlayerPrefs.Save();
         Engine.Boot(scene);
-        Engine.Frame();
     }
 
     /// <summary>Quits and starts the program again on the same saved prefs.</summary>

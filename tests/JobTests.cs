@@ -45,7 +45,7 @@ public class JobTests : GameTest
     public void Daily_bonus_adds_chips_and_starts_the_countdown()
     {
         Start("Home", "player_chips=1000", "daily_bonus=" + DateTime.Now.AddHours(-3));
-        Run("wait 1.5");
+        Run("wait 1800");
         Assert.True(Shown("CollectReward"));
         Run("click DailyBonus", "wait 0.1");
         int bonus = int.Parse(Saved("player_chips")) - 1000;
@@ -57,6 +57,9 @@ public class JobTests : GameTest
         Assert.StartsWith("01   59   5", TextOf("TimeRemainingText"));
         Assert.Contains("cannot be pressed", Run("click DailyBonus"));
         NoExceptions();
+        Restart("Home"); // the device clock, far ahead of the real one after the game time passed, goes on from there
+        Run("wait 1");
+        Assert.StartsWith("01   59   5", TextOf("TimeRemainingText"));
     }
 
     [Fact]
@@ -113,9 +116,11 @@ public class JobTests : GameTest
         Assert.True(Shown("Pages/Page 4") && !Shown("Pages/Page 3"));
         Run("click Previous");
         Assert.True(Pressable("Next") && Pressable("Previous"));
-        Run("click Next", "click Done");
+        Assert.False(Shown("Finish"));
+        Run("click Close");
         Assert.False(Shown("HowToPlayDialog"));
-        Assert.True(Find<HowToPlayDialog>("HowToPlayDialog") == null);
+        Run("click HowToPlay");
+        Assert.True(Shown("HowToPlayDialog"));
         NoExceptions();
     }
 
@@ -123,7 +128,7 @@ public class JobTests : GameTest
     public void Play_takes_the_bet_from_all_three_and_opens_the_table()
     {
         Start("Home", Played);
-        Run("wait 1", "click Play", "toggle 15", "slide ChipSlider 1");
+        Run("click Play", "toggle 15", "slide ChipSlider 1");
         Assert.Equal("15000", TextOf("TotalBet"));
         Run("click PlayNow");
         Assert.Equal("-15000", TextOf("ChipAmountAnimation"));
@@ -468,6 +473,12 @@ public class JobTests : GameTest
         Run("wait 0.3");
         Assert.Equal(Quaternion.Euler(0, 0, 40), fan.items[0].transform.rotation);
         Assert.Equal(Quaternion.identity, fan.items[1].transform.rotation);
+        fan.start = new GameObject("Start").transform;
+        fan.HandDeck = new GameObject("HandDeck").transform;
+        Image fanned = new GameObject("Fanned").AddComponent<Image>();
+        fan.FitCards(fanned); // the first card turns by 70 degrees, then moves 21.7 down its own turned axis
+        Assert.Equal(21.7 * System.Math.Sin(70 * System.Math.PI / 180), fanned.transform.position.x, 3);
+        Assert.Equal(-21.7 * System.Math.Cos(70 * System.Math.PI / 180), fanned.transform.position.y, 3);
         Assert.True(tweened.transform.localScale.x > 1f);
         NoExceptions();
     }

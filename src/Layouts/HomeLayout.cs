@@ -222,7 +222,6 @@ public static partial class Layouts
         {
             Label("Page " + (i + 1), howTo.cards, pages[i]);
         }
-        Press("Done", howTo.cards.transform.GetChild(pages.Length - 1).gameObject, howTo, "OnFinish");
         howTo.finishButton = Press("Finish", box, howTo, "OnFinish");
         howTo.nextButton = Press("Next", box, howTo, "OnNext");
         howTo.previousButton = Press("Previous", box, howTo, "OnPrevious");

@@ -15,7 +15,7 @@ namespace UnityEngine
         public const float FrameLength = 1f / 30f;
         public static int FrameCount { get; private set; }
 
-        /// <summary>Game time since start-up in seconds; unlike Time, never reset.</summary>
+        /// <summary>Game time since start-up in seconds, unscaled: the device clock runs on it.</summary>
         public static double Clock { get; private set; }
         public static int ExceptionCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
@@ -50,11 +50,12 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action layout) { scenes[name] = layout; }
         public static void RegisterPrefab(string path, Func<GameObject> layout) { prefabLayouts[path] = layout; }
 
-        /// <summary>Loads the first screen at once, as the player does on start.</summary>
+        /// <summary>Loads the first screen at once and runs its first frame, as the player does on start.</summary>
         public static void Boot(string scene)
         {
             pendingScene = scene;
             LoadPendingScene();
+            Frame();
         }
 
         /// <summary>Runs the later callbacks that the stand-ins schedule, a number of frames from now.</summary>
@@ -117,6 +118,7 @@ namespace UnityEngine
             ActiveScene = null;
             QuitRequested = false;
             ExceptionCount = 0;
+            Clock = 0;
             Time.Reset();
             SceneManager.ClearListeners();
             Application.persistentDataPath = dataPath;

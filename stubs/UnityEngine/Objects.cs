@@ -211,7 +211,8 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-        public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
+        /// <summary>Moves along the object's own axes, its rotation applied.</summary>
+        public void Translate(float x, float y, float z) { localPosition += rotation * new Vector3(x, y, z); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 

@@ -67,6 +67,7 @@ namespace UnityEngine
     /// <summary>Kept in a file under Application.persistentDataPath; Save writes it.</summary>
     public static class PlayerPrefs
     {
+        const string ClockKey = "device_clock";
         static Dictionary<string, string> values;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
@@ -83,16 +84,18 @@ namespace UnityEngine
         internal static void Load()
         {
             values = new Dictionary<string, string>();
-            if (!File.Exists(FilePath)) return;
-            foreach (string line in File.ReadAllLines(FilePath))
+            foreach (string line in File.Exists(FilePath) ? File.ReadAllLines(FilePath) : new string[0])
             {
                 int tab = line.IndexOf('\t');
                 if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
             }
+            global::DateTime.Resume(GetString(ClockKey));
         }
 
+        /// <summary>Writes the prefs, and the time the device clock has reached with them.</summary>
         public static void Save()
         {
+            Values[ClockKey] = global::DateTime.Now.ToString("o", System.Globalization.CultureInfo.InvariantCulture);
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(kv.Value)));
         }
