@@ -542,7 +542,7 @@ public class AIHandsManager
     {
         List<Hand> results = new List<Hand>();
 
-        for (int i = cardList.Count - 1; i > 1; i--)
+        for (int i = cardList.Count - 1; i >= 0; i--)
         {
             if (!cardList[i].isInHand)
             {
@@ -1287,6 +1287,11 @@ public class AIHandsManager
                                 }
                             }
                         }
+                    }
+
+                    if (temporaryHand.Count == 2)
+                    {
+                        temporaryHand.Add(tmp.First(x => !temporaryHand.Contains(x)));
                     }
 
                     if (temporaryHand.Count == 3)

@@ -8,7 +8,7 @@ public class DailyBonusDialog : MonoBehaviour {
     private int bonusAmount;
     private HomeMenuUI tmp;
     // Use this for initialization
-    void Start () {
+    void OnEnable () {
         SoundManager.instance.DailyBonusSound();
         tmp = FindObjectOfType<HomeMenuUI>();
         bonusAmount = GameManager.GetDailyBonus();

@@ -144,7 +144,11 @@ public class GameManager : MonoBehaviour
         user.currentTablePoints = 0;
         user.currentTableBonusPoints = 0;
         user.chips = GetPlayerChips();
-        user.totalPoints = 0;
+        user.totalPoints = GetPlayerPoints();
+        user.totalGameWins = GetPlayerGameWins();
+        user.totalGameLoss = GetPlayerGameLoss();
+        user.totalGames = user.totalGameWins + user.totalGameLoss;
+        user.avatar = Resources.Load("Avatar/" + GetPlayerAvatar(), typeof(Sprite)) as Sprite;
 
         ai1 = new Player();
         ai1.playerType = PlayerType.AI;
@@ -558,8 +562,8 @@ public class GameManager : MonoBehaviour
         TimeSpan timeRemaining = instance.GetDailyBonusTimeRemainingTimeSpan();
 
         // Check if it's time to send notification to user for daily bonus or not.
-        // It's true when variable value are Hours=>0, Minutes=>0, Seconds>0 respecively.
-        if (timeRemaining.Hours >= 0 && timeRemaining.Minutes >= 0 && timeRemaining.Seconds > 0)
+        // It's true while any time is left till the daily bonus.
+        if (timeRemaining > TimeSpan.Zero)
         {
             // This is when the game is in background, push the notification with the time till the daily bonus is achieved
             if (isPause)

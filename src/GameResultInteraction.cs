@@ -924,7 +924,7 @@ public class GameResultInteraction : MonoBehaviour
 			}
 		}
 		else
-			Debug.LogWarning("Else");
+			Invoke("DisplayCurrentSetWinner", 1f);
 	}
 
 

@@ -45,17 +45,22 @@ public class JobTests : GameTest
     public void Daily_bonus_adds_chips_and_starts_the_countdown()
     {
         Start("Home", "player_chips=1000", "daily_bonus=" + DateTime.Now.AddHours(-3));
-        Run("wait 1800");
+        Run("wait 1.5");
         Assert.True(Shown("CollectReward"));
-        Run("click DailyBonus", "wait 0.1");
-        int bonus = int.Parse(Saved("player_chips")) - 1000;
-        Assert.Contains(bonus, GameManager.dailyBonusSlot);
-        Assert.Equal("You received " + bonus + " chips !!", TextOf("DailyBonusDialog/Description"));
-        Run("click DailyBonusDialog/Okay", "wait 1.5");
-        Assert.Equal((1000 + bonus).ToString(), TextOf("HomeCanvas/Chips"));
-        Assert.False(Pressable("DailyBonus"));
-        Assert.StartsWith("01   59   5", TextOf("TimeRemainingText"));
-        Assert.Contains("cannot be pressed", Run("click DailyBonus"));
+        int chips = 1000;
+        for (int time = 1; time <= 2; time++) // two hours later, on the same home screen, it pays again
+        {
+            Run(time == 2 ? "wait 7200" : "", "click DailyBonus", "wait 0.1");
+            int bonus = int.Parse(Saved("player_chips")) - chips;
+            Assert.Contains(bonus, GameManager.dailyBonusSlot);
+            Assert.Equal("You received " + bonus + " chips !!", TextOf("DailyBonusDialog/Description"));
+            Run("click DailyBonusDialog/Okay", "wait 1.5");
+            chips += bonus;
+            Assert.Equal(chips.ToString(), TextOf("HomeCanvas/Chips"));
+            Assert.False(Pressable("DailyBonus"));
+            Assert.StartsWith("01   59   5", TextOf("TimeRemainingText"));
+            Assert.Contains("cannot be pressed", Run("click DailyBonus"));
+        }
         NoExceptions();
         Restart("Home"); // the device clock, far ahead of the real one after the game time passed, goes on from there
         Run("wait 1");
@@ -65,9 +70,12 @@ public class JobTests : GameTest
     [Fact]
     public void Profile_saves_the_name_and_avatar_shown_on_home()
     {
-        Start("Home", "player_game_wins=3", "player_game_loss=2", "player_points=40");
-        Run("wait 0.1", "click HomeCanvas/Avatar", "wait 0.1");
-        Assert.Equal(new[] { "3", "2", "5", "50000", "40" },
+        Start("Home", Played, "player_game_wins=3", "player_game_loss=2", "player_points=40", "player_avatar=avatar 3");
+        StartTable();
+        Run("click Home", "click Confirm", "wait 0.1"); // back home from a game, the saved player is loaded again
+        Assert.Equal("avatar 3", Find<Image>("HomeCanvas/Avatar").sprite.name);
+        Run("click HomeCanvas/Avatar", "wait 0.1");
+        Assert.Equal(new[] { "3", "2", "5", "44500", "40" },
             new[] { "Wins", "Lost", "Games", "ProfileChips", "Points" }.Select(TextOf));
         Run("type PlayerNameInput Zoe", "click ProfilePic", "click SelectAvatar/avatar 6");
         Assert.Equal("Zoe", Saved("player_name"));
@@ -81,7 +89,7 @@ public class JobTests : GameTest
         Restart("Home");
         Run("wait 0.1");
         Assert.Equal("Zoe", TextOf("HomeCanvas/PlayerName"));
-        Assert.Equal("50000", TextOf("HomeCanvas/Chips"));
+        Assert.Equal("44500", TextOf("HomeCanvas/Chips"));
         Assert.Equal("avatar 6", Find<Image>("HomeCanvas/Avatar").sprite.name);
     }
 
@@ -341,11 +349,12 @@ public class JobTests : GameTest
     public void Background_schedules_the_bonus_notification_and_return_clears_it()
     {
         Start("Home", "daily_bonus=" + DateTime.Now.AddHours(-1));
-        Run("pause");
+        double toWholeMinutes = Game.GetDailyBonusTimeRemainingTimeSpan().TotalSeconds % 60 - 0.5;
+        Run(System.FormattableString.Invariant($"wait {toWholeMinutes}"), "pause"); // 59 minutes and no whole second left
         NotificationParams sent = Assert.Single(NotificationManager.Scheduled);
         Assert.Equal("Collect Reward", sent.Title);
         Assert.Equal("Your daily reward is ready", sent.Message);
-        Assert.InRange(sent.Delay.TotalMinutes, 59, 60);
+        Assert.Equal(59, sent.Delay.TotalMinutes, 0.05);
         Assert.Contains("\"Collect Reward\"", Program.Look());
         Run("resume");
         Assert.Empty(NotificationManager.Scheduled);

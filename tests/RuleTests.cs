@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -291,6 +292,19 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public async Task AI_finds_ace_queen_king_beside_a_second_ace_and_ends_when_only_pairs_are_left()
+    {
+        string[] cards = { "8 Spade", "3 Heart", "13 Heart", "9 Spade", "7 Diamond", "7 Club", "6 Diamond", "9 Heart", "2 Spade",
+            "12 Spade", "9 Diamond", "4 Club", "5 Heart", "1 Heart", "5 Spade", "1 Spade", "3 Diamond" };
+        List<Hand> hands = new AIHandsManager().GetAIHands(cards.Select(C).ToList());
+        Assert.Contains(hands, h => h.typeOfHand == HandType.Straight && h.handCards.Select(c => c.Rank).OrderBy(r => r).SequenceEqual(new[] { 1, 12, 13 }));
+        Task<List<Hand>> pairsOnly = Task.Run(() => new AIHandsManager().GetAIHands(new[] { "2 Heart", "2 Spade", "4 Diamond", "4 Spade", "5 Club", "5 Diamond" }.Select(C).ToList()));
+        Assert.Same(pairsOnly, await Task.WhenAny(pairsOnly, Task.Delay(5000)));
+        Assert.Equal(2, pairsOnly.Result.Count(h => h.typeOfHand == HandType.PairOfTwos && h.IsPairOfTwo()));
+        Assert.Equal(6, pairsOnly.Result.SelectMany(h => h.handCards).Distinct().Count());
+    }
+
+    [Fact]
     public void Player_keeps_chips_counts_fours_and_sorts_by_suit_then_rank()
     {
         var player = new Player("Ann", PlayerType.User);
@@ -343,13 +357,16 @@ public class RuleTests : GameTest
     [Fact]
     public void Ads_are_off_only_while_the_subscription_date_is_ahead()
     {
-        Start("Home");
+        Start("Home", "player_playing_firsttime=false");
         Assert.True(Game.ShowAds());
         PlayerPrefsUtility.SetDateTime("subdate", DateTime.Now.AddDays(1));
         Assert.False(Game.ShowAds());
         PlayerPrefsUtility.SetDateTime("subdate", DateTime.Now.AddDays(-1));
         Assert.True(Game.ShowAds());
         Assert.False(PlayerPrefs.HasKey("subdate"));
+        PlayerPrefsUtility.SetDateTime("subdate", DateTime.Now.AddDays(1));
+        PlayFirstSet("21"); // with ads off, the set ends in its dialog all the same
+        Assert.True(Shown("SetWinnerDialog"));
     }
 
     [Fact]
