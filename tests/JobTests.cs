@@ -48,9 +48,9 @@ public class JobTests : GameTest
         Run("wait 1.5");
         Assert.True(Shown("CollectReward"));
         int chips = 1000;
-        for (int time = 1; time <= 2; time++) // two hours later, on the same home screen, it pays again
+        for (int time = 0; time < 2; time++) // two hours later, on the same home screen, it pays again
         {
-            Run(time == 2 ? "wait 7200" : "", "click DailyBonus", "wait 0.1");
+            Run("wait " + time * 7200, "click DailyBonus", "wait 0.1");
             int bonus = int.Parse(Saved("player_chips")) - chips;
             Assert.Contains(bonus, GameManager.dailyBonusSlot);
             Assert.Equal("You received " + bonus + " chips !!", TextOf("DailyBonusDialog/Description"));
