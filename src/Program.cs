@@ -46,6 +46,7 @@ quit                  quit (so does the end of the input)";
                 Console.WriteLine(answer);
             }
         }
+        PlayerPrefs.Save(); // as the engine does when the program quits
         return 0;
     }
 

@@ -68,6 +68,16 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void A_quit_keeps_the_time_the_device_clock_reached()
+    {
+        System.Console.SetIn(new System.IO.StringReader("wait 7201\nquit\n"));
+        Program.Main(new[] { "--scene", "Home" });
+        Restart("Home");
+        Run("wait 1");
+        Assert.True(Shown("CollectReward"));
+    }
+
+    [Fact]
     public void Profile_saves_the_name_and_avatar_shown_on_home()
     {
         Start("Home", Played, "player_game_wins=3", "player_game_loss=2", "player_points=40", "player_avatar=avatar 3");
