@@ -69,7 +69,7 @@ public class AIHandsManager
                 {
                     FinalAiHandsList[i].typeOfHand = HandType.StraightFlush;
                 }
-                if (FinalAiHandsList[i].IsStraight())
+                else if (FinalAiHandsList[i].IsStraight())
                 {
                     FinalAiHandsList[i].typeOfHand = HandType.Straight;
                 }
@@ -89,7 +89,7 @@ public class AIHandsManager
                 if (FinalAiHandsList[i].IsTrio())
                 {
                     FinalAiHandsList[i].ToString();
-                    FinalAiHandsList[i].typeOfHand = HandType.Flush;
+                    FinalAiHandsList[i].typeOfHand = HandType.Trio;
                 }
             }
         }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 public static class Deck{
 
 	private static int cardcount=0;
+	private static List<Card> pile;
 
 	// make a list of cards, one for each suit and rank
 	public static List<Card> GetCardDeck()
@@ -48,8 +49,14 @@ public static class Deck{
 		return list;
 	}
 
+	// Pulls the next card of a shuffled deck, and starts a newly shuffled one when all 52 are pulled
 	public static Card pullCard()
 	{
-		return Deck.GetCardDeck()[cardcount++];
+		if (pile == null || cardcount == pile.Count)
+		{
+			pile = Deck.Shuffle(Deck.GetCardDeck());
+			cardcount = 0;
+		}
+		return pile[cardcount++];
 	}
 }

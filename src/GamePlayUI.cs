@@ -247,7 +247,7 @@ public class GamePlayUI : MonoBehaviour
 				}
 				float waitingTime = decAnimation ["CardDistributionIndividually"].length * 5f;
 				yield return new WaitForSeconds (waitingTime);
-				decAnimation.Stop ("CardDistribution");
+				decAnimation.Stop ("CardDistributionIndividually");
 				if (SoundManager.instance != null) {
 						SoundManager.instance.StopSound ();
 				}

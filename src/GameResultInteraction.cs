@@ -112,9 +112,10 @@ public class GameResultInteraction : MonoBehaviour
 	{
 		if (s.name == "UserHands")
 		{
+			SceneManager.sceneUnloaded -= UnloadScene;
 			FinalHandsList.Clear();
 			handThrows = null;
-			disabled_Ai_Cards.Clear();
+			if (disabled_Ai_Cards != null) { disabled_Ai_Cards.Clear(); }
 			disable_User_Hand = null;
 		}
 	}
@@ -766,9 +767,9 @@ public class GameResultInteraction : MonoBehaviour
 
 	private void SetTableData()
 	{
-		int ai1 = GameManager.instance.ai1.currentTablePoints;
-		int ai2 = GameManager.instance.ai2.currentTablePoints;
-		int u = GameManager.instance.user.currentTablePoints;
+		int ai1 = ai1HandPointForSet;
+		int ai2 = ai2HandPointForSet;
+		int u = userHandPointForSet;
 
 		GameManager.instance.ai_1_points_till_now.Add(ai1HandPointForSet);
 		GameManager.instance.ai_2_points_till_now.Add(ai2HandPointForSet);
@@ -776,9 +777,9 @@ public class GameResultInteraction : MonoBehaviour
 
 		if (GameManager.numberOfCardInGame == 17)
 		{
-			ai1 += GameManager.instance.ai1.currentTableBonusPoints;
-			ai2 += GameManager.instance.ai2.currentTableBonusPoints;
-			u += GameManager.instance.user.currentTableBonusPoints;
+			ai1 += ai1HandBonusPointForSet;
+			ai2 += ai2HandBonusPointForSet;
+			u += userHandBonusPointForSet;
 
 			GameManager.instance.ai_1_points_till_now.Add(ai1HandBonusPointForSet);
 			GameManager.instance.ai_2_points_till_now.Add(ai2HandBonusPointForSet);
@@ -915,13 +916,15 @@ public class GameResultInteraction : MonoBehaviour
 					interstitial.Destroy();
 					FindObjectOfType<GoogleAd>().RequestInterstitial();
 
-					if (!CurrentSetWinnerDialog.activeInHierarchy)
+					if (!CurrentSetWinnerDialog.activeInHierarchy && !IsInvoking("DisplayCurrentSetWinner"))
 					{
 						Debug.LogWarning("6");
 						Invoke("DisplayCurrentSetWinner", 1f);
 					}
 				}
 			}
+			else
+				Invoke("DisplayCurrentSetWinner", 1f);
 		}
 		else
 			Invoke("DisplayCurrentSetWinner", 1f);
@@ -1589,15 +1592,6 @@ public class GameResultInteraction : MonoBehaviour
 			GameManager.instance.ai2.ClearOldData();
 			GameManager.instance.user.ClearOldData();
 		}
-
-		GameManager.instance.ai1.totalPoints += side_ai1;
-		GameManager.instance.SetAi1Points(GameManager.instance.ai1.totalPoints);
-
-		GameManager.instance.user.totalPoints += side_u;
-		GameManager.instance.SetPlayerPoints(GameManager.instance.user.totalPoints);
-
-		GameManager.instance.ai2.totalPoints += side_ai2;
-		GameManager.instance.SetAi2Points(GameManager.instance.ai2.totalPoints);
 	}
 
 	void Update()
@@ -1608,7 +1602,11 @@ public class GameResultInteraction : MonoBehaviour
 			if (d != null)
 			{
 				Time.timeScale = 1;
-				if (d.GetComponent<GameEndDialog>() != null || d.GetComponent<CurrentSetWinnerDialog>() != null)
+				if (d.GetComponent<GameEndDialog>() != null)
+				{
+					d.GetComponent<GameEndDialog>().Close();
+				}
+				else if (d.GetComponent<CurrentSetWinnerDialog>() != null)
 				{
 					d.GetComponent<CurrentSetWinnerDialog>().OnContinueToNextSet();
 				}

@@ -51,7 +51,6 @@ public class HomeMenuUI : MonoBehaviour {
         GameManager.instance.SetAi2Chips(GameManager.defaultChipsAmount);
 
         DailyBonus.interactable = !GameManager.instance.GetGiftReceived();
-        InvokeRepeating("SetDailyBonusTime", 0f, 1f);
         Invoke("PlayShimmer", 3.0f);
         Resources.UnloadUnusedAssets();
     }
@@ -102,6 +101,7 @@ public class HomeMenuUI : MonoBehaviour {
         PlayerProfileDialog.onPlayerNameChanged += onPlayerNameChanged;
         PlayerProfileDialog.onProfilePictureChanged += onProfilePictureChanged;
         NotEnoughChipsDialog.onRewardAdded += ShowChips;
+        InvokeRepeating("SetDailyBonusTime", 0f, 1f);
     }
 
     public void Play()

@@ -56,7 +56,7 @@ public class PlayDialog : MonoBehaviour {
         ChipAmountSlider.maxValue = tableChips.Length - 1;
         ChipAmountSlider.value = 0;
         ChipAmount = tableChips[(int)ChipAmountSlider.value];
-        ChipAmountText.text = GameManager.minChipAmount.ToString();
+        ChipAmountText.text = ChipAmount.ToString();
 
         totalBetText.text = (ChipAmount * PointAmount).ToString();
     }
@@ -118,11 +118,16 @@ public class PlayDialog : MonoBehaviour {
             GameManager.instance.user.SubtractChips(minbet);
             GameManager.instance.SetPlayerChips(GameManager.instance.user.chips);
 
-            GameManager.instance.ai1.SubtractChips(minbet);
-            GameManager.instance.SetAi1Chips(GameManager.instance.ai1.chips);
-
-            GameManager.instance.ai2.SubtractChips(minbet);
-            GameManager.instance.SetAi2Chips(GameManager.instance.ai2.chips);
+            if (GameManager.instance.ai1 != null)
+            {
+                GameManager.instance.ai1.SubtractChips(minbet);
+                GameManager.instance.SetAi1Chips(GameManager.instance.ai1.chips);
+            }
+            if (GameManager.instance.ai2 != null)
+            {
+                GameManager.instance.ai2.SubtractChips(minbet);
+                GameManager.instance.SetAi2Chips(GameManager.instance.ai2.chips);
+            }
 
             GameObject ChipAmountSubtractTextObj = Instantiate(Resources.Load("ChipAmountAnimation")) as GameObject;
             ChipAmountSubtractTextObj.name = "ChipAmountAnimation";

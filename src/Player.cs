@@ -30,8 +30,8 @@ public class Player
         if (!string.IsNullOrEmpty(playerName))
         {
             this.name = playerName;
-            this.playerType = playerType;
         }
+        this.playerType = playerType;
     }
 
     //Clear old data from player

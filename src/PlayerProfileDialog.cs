@@ -34,7 +34,7 @@ public class PlayerProfileDialog : MonoBehaviour {
         gamesAmount.text = "0";
         chipsAmount.text = "0";
         pointsAmount.text = "0";
-        SetProfilePic(GameManager.instance.user.avatar);
+        SetProfilePic(defaultProfilePic);
         
         #region User Data Setting
         if(GameManager.instance.user != null)

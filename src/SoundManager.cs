@@ -109,10 +109,10 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void ConfirmHandSound()
     {
-        if (audioSource != null && buttonClickSound != null)
+        if (audioSource != null && confirmHandSound != null)
         {
             if (!audioSource.isPlaying)
-            audioSource.PlayOneShot(buttonClickSound);
+            audioSource.PlayOneShot(confirmHandSound);
         }
     }
 

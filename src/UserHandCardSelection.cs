@@ -207,8 +207,13 @@ public class UserHandCardSelection : MonoBehaviour
         }
     }
 
+    // Each moving card handles the end of its own move only
     private void DestroyObject(Card card)
     {
+        if (card != this.card)
+        {
+            return;
+        }
         onCardPlaced -= DestroyObject;
         if (card != null && duplicate != null)
         {
@@ -254,5 +259,6 @@ public class UserHandCardSelection : MonoBehaviour
     void OnDestroy()
     {
         StopAllCoroutines();
+        onCardPlaced -= DestroyObject;
     }
 }

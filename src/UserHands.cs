@@ -58,7 +58,7 @@ public class UserHands : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             OnHome();
         }
@@ -68,6 +68,7 @@ public class UserHands : MonoBehaviour
     {
         if (s.name == GameScene.UserHands.ToString())
         {
+            SceneManager.sceneUnloaded -= UnloadScene;
             if (userCardList.Count > 0)
             {
                 userCardList.Clear();
@@ -441,11 +442,11 @@ public class UserHands : MonoBehaviour
             bool isCardNotOnCardSelected = !cardsSelected.Contains(selectableCard.card);
             bool isCardNotOnHands = hands != null
                 ? !hands.Any(h => h.handCards.Contains(selectableCard.card))
-                : false;
+                : true;
 
             if (isCardNotRaised)
             {
-                if (isCardNotOnCardSelected || isCardNotOnHands)
+                if (isCardNotOnCardSelected && isCardNotOnHands)
                 {
                     selectableCard.EnableButtonComponent();
                 }

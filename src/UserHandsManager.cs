@@ -58,7 +58,7 @@ public class UserHandsManager : MonoBehaviour
 	{
 		if (s.name == "UserHands")
 		{
-
+			SceneManager.sceneUnloaded -= UnloadScene;
 			userCardList.Clear();
 			currentSelection.Clear();
 			finalHands.Clear();
@@ -532,6 +532,7 @@ public class UserHandsManager : MonoBehaviour
 					var cancelButton = hands[i].transform.Find("Cancel").gameObject;
 					Hand tmp = finalHands[index];
 					GameObject go = hands[i];
+					cancelButton.GetComponent<Button>().onClick.RemoveAllListeners();
 					cancelButton.GetComponent<Button>().onClick.AddListener(() =>
 					{
 						CancelHand(tmp,go);

@@ -319,6 +319,9 @@ public class JobTests : GameTest
         Assert.Equal(userWon ? "1" : "0", Saved("player_game_wins") ?? "0");
         Assert.Equal(userWon ? "0" : "1", Saved("player_game_loss") ?? "0");
         Assert.Equal(userWon ? "Congratulations !!" : "You lose !!", TextOf("Congratulations"));
+        Player[] players = { Game.user, Game.ai1, Game.ai2 };
+        int wonInSets = players.Sum(p => p.currentTablePoints + p.currentTableBonusPoints) - 10; // each point is saved once
+        Assert.Equal(wonInSets, new[] { "player_points", "ai_1_points", "ai_2_points" }.Sum(k => int.Parse(Saved(k) ?? "0")));
         int chips = int.Parse(Saved("player_chips"));
         Run("click PlayAgain", "wait 0.1");
         Assert.Equal("GamePlay", Engine.ActiveScene);

@@ -21,7 +21,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Deck_has_52_distinct_cards_shuffles_and_pulls_in_order()
+    public void Deck_has_52_distinct_cards_shuffles_and_pulls_from_a_shuffled_deck()
     {
         List<Card> deck = Deck.GetCardDeck();
         Assert.Equal(52, deck.Select(c => c.ToString()).Distinct().Count());
@@ -29,8 +29,9 @@ public class RuleTests : GameTest
         Assert.Equal(Enumerable.Range(1, 13), deck.Where(c => c.Suit == "Club").Select(c => c.Rank));
         List<Card> shuffled = Deck.Shuffle(Deck.GetCardDeck());
         Assert.Equal(deck.Select(c => c.ToString()).OrderBy(s => s), shuffled.Select(c => c.ToString()).OrderBy(s => s));
-        string first = Deck.pullCard().ToString(), second = Deck.pullCard().ToString();
-        Assert.NotEqual(first, second);
+        List<string> pulled = Enumerable.Range(0, 53).Select(i => Deck.pullCard().ToString()).ToList(); // then a new deck
+        Assert.Equal(52, pulled.Take(52).Distinct().Count());
+        Assert.NotEqual(deck.Select(c => c.ToString()), pulled.Take(52));
     }
 
     [Fact]
@@ -367,6 +368,12 @@ public class RuleTests : GameTest
         PlayerPrefsUtility.SetDateTime("subdate", DateTime.Now.AddDays(1));
         PlayFirstSet("21"); // with ads off, the set ends in its dialog all the same
         Assert.True(Shown("SetWinnerDialog"));
+        PlayerPrefsUtility.SetDateTime("subdate", DateTime.Now.AddSeconds(14)); // runs out during the next set: no interstitial was loaded
+        Run("click ContinueNextSet", "wait 9", "click MakeHands", "wait 1");
+        MakeHands(5);
+        Run("click Continue");
+        PlayUntil(() => Shown("SetWinnerDialog"));
+        Assert.Equal("Set : 2", TextOf("SetNumberText"));
     }
 
     [Fact]
@@ -406,6 +413,17 @@ public class RuleTests : GameTest
         Assert.False(Shown("QuitGameDialog") || Shown("QuitGameDialog(Clone)"));
         Run("click Results/Home");
         Assert.True(Shown("Results/QuitGameDialog"));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void Back_key_on_the_game_end_dialog_goes_home()
+    {
+        GameResultInteraction results = OpenResults(17);
+        Game.ai1.currentTablePoints = 11;
+        Call(results, "ShowTableWinner");
+        Run("wait 0.1", "key escape", "wait 0.1");
+        Assert.Equal("Home", Engine.ActiveScene);
         NoExceptions();
     }
 
@@ -455,7 +473,10 @@ public class RuleTests : GameTest
         Card remaining = Game.ai1.cardList[0];
         Game.ai1.cardList.RemoveAt(0);
         Game.remainingCard = remaining;
-        Run("click MakeHands", "wait 1", "click MakeHandsPanel/RemainingCard", "wait 1");
+        Run("click MakeHands", "wait 1", "click Cards/0", "click Cards/1", "click Cards/2", "click MakeHandsPanel/RemainingCard",
+            "wait 0.27", "click Confirm", "wait 0.1");
+        Assert.Equal(3, Object.FindObjectsOfType<Image>().Count(i => i.name == "selectedCard")); // the remaining card lands; the confirmed ones fly on
+        Run("wait 1");
         Assert.Contains(remaining, Game.user.cardList);
         Assert.False(Shown("MakeHandsPanel/RemainingCard"));
         Assert.Same(remaining, Find<UserHandCardSelection>("Cards/17").card);

@@ -474,6 +474,11 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
         }
 
+        internal static bool IsInvoking(MonoBehaviour target, string method)
+        {
+            return invokes.Any(i => i.target == (object)target && i.method == method);
+        }
+
         static void RunInvokes()
         {
             foreach (Invocation i in invokes.OrderBy(i => i.due).ToList())
