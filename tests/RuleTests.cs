@@ -29,7 +29,7 @@ public class RuleTests : GameTest
         Assert.Equal(Enumerable.Range(1, 13), deck.Where(c => c.Suit == "Club").Select(c => c.Rank));
         List<Card> shuffled = Deck.Shuffle(Deck.GetCardDeck());
         Assert.Equal(deck.Select(c => c.ToString()).OrderBy(s => s), shuffled.Select(c => c.ToString()).OrderBy(s => s));
-        List<string> pulled = Enumerable.Range(0, 53).Select(i => Deck.pullCard().ToString()).ToList(); // then a new deck
+        List<string> pulled = Enumerable.Range(0, 53).Select(i => Deck.pullCard().ToString()).ToList(); // the 53rd from a newly shuffled deck
         Assert.Equal(52, pulled.Take(52).Distinct().Count());
         Assert.NotEqual(deck.Select(c => c.ToString()), pulled.Take(52));
     }
