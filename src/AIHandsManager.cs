@@ -166,13 +166,13 @@ public class AIHandsManager
         {
 
             var combine = Enumerable.Range(0, 1 << AllFours.Count).Select(mask => Enumerable.Range(0, AllFours.Count).Where(i => (mask & (1 << i)) != 0).Select(i => AllFours[i]));
-            var rrr = combine.ToList();
-            if (rrr.Count > 0)
+            var subsets = combine.ToList();
+            if (subsets.Count > 0)
             {
                 res = new List<List<Card>>();
-                for (int i = 0; i < rrr.Count; i++)
+                for (int i = 0; i < subsets.Count; i++)
                 {
-                    IEnumerable<Card> hand = rrr[i];
+                    IEnumerable<Card> hand = subsets[i];
                     if (hand.Count() == 3)
                     {
                         if (hand.GroupBy(c => c.Suit).Count() == 3)
@@ -589,11 +589,11 @@ public class AIHandsManager
                     for (int j = 0; j < resRank2.Count; j++)
                     {
                         Card card2 = resRank2[j];
-                        List<Card> tt = new List<Card>();
-                        tt.Add(card1);
-                        tt.Add(card2);
-                        tt.Add(card);
-                        result.Add(new Hand(tt, HandType.Straight));
+                        List<Card> straightCards = new List<Card>();
+                        straightCards.Add(card1);
+                        straightCards.Add(card2);
+                        straightCards.Add(card);
+                        result.Add(new Hand(straightCards, HandType.Straight));
                     }
                 }
             }

@@ -53,19 +53,19 @@ public class AlgorithmCheck : MonoBehaviour
     {
         // Each card takes the rank dropdown's index as its rank and the suit dropdown's index
         // mapped through getSuit, so the order of the dropdown options defines the card values.
-        var risk1 = new Card(FirstThrow_Card_1_Rank.value, getSuit(FirstThrow_Card_1_Suit.value));
-        var risk2 = new Card(FirstThrow_Card_2_Rank.value, getSuit(FirstThrow_Card_2_Suit.value));
-        var risk3 = new Card(FirstThrow_Card_3_Rank.value, getSuit(FirstThrow_Card_3_Suit.value));
-        var risk4 = new Card(SecondThrow_Card_1_Rank.value, getSuit(SecondThrow_Card_1_Suit.value));
-        var risk5 = new Card(SecondThrow_Card_2_Rank.value, getSuit(SecondThrow_Card_2_Suit.value));
-        var risk6 = new Card(SecondThrow_Card_3_Rank.value, getSuit(SecondThrow_Card_3_Suit.value));
-        var risk7 = new Card(ThirdThrow_Card_1_Rank.value, getSuit(ThirdThrow_Card_1_Suit.value));
-        var risk8 = new Card(ThirdThrow_Card_2_Rank.value, getSuit(ThirdThrow_Card_2_Suit.value));
-        var risk9 = new Card(ThirdThrow_Card_3_Rank.value, getSuit(ThirdThrow_Card_3_Suit.value));
+        var card1 = new Card(FirstThrow_Card_1_Rank.value, getSuit(FirstThrow_Card_1_Suit.value));
+        var card2 = new Card(FirstThrow_Card_2_Rank.value, getSuit(FirstThrow_Card_2_Suit.value));
+        var card3 = new Card(FirstThrow_Card_3_Rank.value, getSuit(FirstThrow_Card_3_Suit.value));
+        var card4 = new Card(SecondThrow_Card_1_Rank.value, getSuit(SecondThrow_Card_1_Suit.value));
+        var card5 = new Card(SecondThrow_Card_2_Rank.value, getSuit(SecondThrow_Card_2_Suit.value));
+        var card6 = new Card(SecondThrow_Card_3_Rank.value, getSuit(SecondThrow_Card_3_Suit.value));
+        var card7 = new Card(ThirdThrow_Card_1_Rank.value, getSuit(ThirdThrow_Card_1_Suit.value));
+        var card8 = new Card(ThirdThrow_Card_2_Rank.value, getSuit(ThirdThrow_Card_2_Suit.value));
+        var card9 = new Card(ThirdThrow_Card_3_Rank.value, getSuit(ThirdThrow_Card_3_Suit.value));
 
-        FirstThrow = new Hand(risk1, risk2, risk3);
-        SecondThrow = new Hand(risk4, risk5, risk6);
-        ThirdThrow = new Hand(risk7, risk8, risk9);
+        FirstThrow = new Hand(card1, card2, card3);
+        SecondThrow = new Hand(card4, card5, card6);
+        ThirdThrow = new Hand(card7, card8, card9);
 
         // Types must be set before ShowCurrentHandResult runs, because it compares only typeOfHand
         // and hand weights.
@@ -132,8 +132,8 @@ public class AlgorithmCheck : MonoBehaviour
                 if (FirstThrow.typeOfHand == HandType.Flush || FirstThrow.typeOfHand == HandType.PairOfTwos ||
                     FirstThrow.typeOfHand == HandType.HighCards)
                 {
-                    var handWeight = GetWinningHand(FirstThrow, SecondThrow);
-                    if (handWeight == FirstThrow)
+                    var winningHand = GetWinningHand(FirstThrow, SecondThrow);
+                    if (winningHand == FirstThrow)
                     {
                         PreviousWinner = GetPlayerLeft(currentPlayer);
                         Winner.text = "FirstThrow";
@@ -182,10 +182,10 @@ public class AlgorithmCheck : MonoBehaviour
             else if (SecondThrow.typeOfHand == HandType.Flush || SecondThrow.typeOfHand == HandType.PairOfTwos ||
                      SecondThrow.typeOfHand == HandType.HighCards)
             {
-                var handWeight = GetWinningHand(SecondThrow, ThirdThrow);
+                var winningHand = GetWinningHand(SecondThrow, ThirdThrow);
 
 
-                if (handWeight == SecondThrow)
+                if (winningHand == SecondThrow)
                 {
                     PreviousWinner = GetPlayerRight(currentPlayer);
                     Winner.text = "SecondThrow";
@@ -234,9 +234,9 @@ public class AlgorithmCheck : MonoBehaviour
                 if (FirstThrow.typeOfHand == HandType.Flush || FirstThrow.typeOfHand == HandType.PairOfTwos ||
                     FirstThrow.typeOfHand == HandType.HighCards)
                 {
-                    var handWeight = GetWinningHand(FirstThrow, ThirdThrow);
+                    var winningHand = GetWinningHand(FirstThrow, ThirdThrow);
 
-                    if (handWeight == FirstThrow)
+                    if (winningHand == FirstThrow)
                     {
                         PreviousWinner = GetPlayerLeft(currentPlayer);
                         Winner.text = "FirstThrow";

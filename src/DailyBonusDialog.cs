@@ -6,11 +6,11 @@ public class DailyBonusDialog : MonoBehaviour {
 
     public Text Description;
     private int bonusAmount;
-    private HomeMenuUI tmp;
+    private HomeMenuUI homeMenuUI;
     // Use this for initialization
     void OnEnable () {
         SoundManager.instance.DailyBonusSound();
-        tmp = FindObjectOfType<HomeMenuUI>();
+        homeMenuUI = FindObjectOfType<HomeMenuUI>();
         bonusAmount = GameManager.GetDailyBonus();
         GameManager.instance.user.AddChips(bonusAmount);
         GameManager.instance.SetPlayerChips(GameManager.instance.user.chips);
@@ -21,16 +21,16 @@ public class DailyBonusDialog : MonoBehaviour {
 
     private void OnDisable()
     {
-        tmp = null;
+        homeMenuUI = null;
     }
     //Close the dialog box and back to game
     public void Close()
     {
         Time.timeScale = 1f;
         SoundManager.instance.ButtonClickSound();
-        if (tmp != null)
+        if (homeMenuUI != null)
         {
-            tmp.ShowChips();
+            homeMenuUI.ShowChips();
         }
         this.gameObject.SetActive(false);
     }
@@ -39,9 +39,9 @@ public class DailyBonusDialog : MonoBehaviour {
     {
         Time.timeScale = 1f;
         SoundManager.instance.DailyBonusSound();
-        if (tmp != null)
+        if (homeMenuUI != null)
         {
-            tmp.ShowChips();
+            homeMenuUI.ShowChips();
         }
         this.gameObject.SetActive(false);
     }

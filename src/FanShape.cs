@@ -47,9 +47,9 @@ public class FanShape : MonoBehaviour {
         float twistToApply = startTwist + (howManyAdded * twistPerCard);
         img.transform.Rotate(0f, 0f, twistToApply * -1);
         img.transform.SetParent(HandDeck);
-        float someVar = 0.31f;
+        float dropPerTwistDegree = 0.31f;
         float valueToSet = Mathf.Abs(twistToApply);
-        valueToSet *= someVar;
+        valueToSet *= dropPerTwistDegree;
         img.transform.Translate(0, -valueToSet, 0);
         howManyAdded++;
     }

@@ -80,7 +80,7 @@ public class GameManager : MonoBehaviour
         Resources.UnloadUnusedAssets();
     }
 
-    private void LoadScene(Scene s, LoadSceneMode mode)
+    private void OnSceneLoaded(Scene s, LoadSceneMode mode)
     {
         if (s.name == "Home")
         {
@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        SceneManager.sceneLoaded += LoadScene;
+        SceneManager.sceneLoaded += OnSceneLoaded;
         SetDailyBonusTimer();
 
         user = new Player();
@@ -250,64 +250,64 @@ public class GameManager : MonoBehaviour
 
     public Sprite GetAIAvatar(Sprite[] avatarArray, Sprite[] ExceptSprite = null)
     {
-        List<Sprite> ruleApplyingArray = avatarArray.ToList();
+        List<Sprite> candidates = avatarArray.ToList();
         for (int i = 0; ExceptSprite != null && i < ExceptSprite.Length; i++)
         {
             Sprite s = ExceptSprite[i];
             if (avatarArray.Contains(s))
             {
-                ruleApplyingArray.Remove(s);
+                candidates.Remove(s);
             }
         }
 
-        return ruleApplyingArray[UnityEngine.Random.Range(0, ruleApplyingArray.Count)];
+        return candidates[UnityEngine.Random.Range(0, candidates.Count)];
     }
 
     public Sprite GetAIAvatar(Sprite ExistingAvatar, Sprite[] ExceptSprite = null)
     {
-        List<Sprite> ruleApplyingArray = null;
+        List<Sprite> candidates = null;
         if (maleAvatar.Contains(ExistingAvatar))
         {
-            ruleApplyingArray = maleAvatar.ToList();
+            candidates = maleAvatar.ToList();
         }
         else
         {
-            ruleApplyingArray = femaleAvatar.ToList();
+            candidates = femaleAvatar.ToList();
         }
         for (int i = 0; ExceptSprite != null && i < ExceptSprite.Length; i++)
         {
             Sprite s = ExceptSprite[i];
-            if (ruleApplyingArray.Contains(s))
+            if (candidates.Contains(s))
             {
-                ruleApplyingArray.Remove(s);
+                candidates.Remove(s);
             }
         }
 
-        return ruleApplyingArray[UnityEngine.Random.Range(0, ruleApplyingArray.Count)];
+        return candidates[UnityEngine.Random.Range(0, candidates.Count)];
     }
 
     private string GetRandomAIName(string ExceptName = null)
     {
-        List<string> ruleApplyArr = null;
+        List<string> candidates = null;
         int num = UnityEngine.Random.Range(0, 2);
         if (num == 0)
         {
-            ruleApplyArr = maleNames.ToList();
+            candidates = maleNames.ToList();
         }
         else
         {
-            ruleApplyArr = femaleNames.ToList();
+            candidates = femaleNames.ToList();
         }
 
         if (!(string.IsNullOrEmpty(ExceptName)))
         {
-            if (ruleApplyArr.Contains(ExceptName))
+            if (candidates.Contains(ExceptName))
             {
-                ruleApplyArr.Remove(ExceptName);
+                candidates.Remove(ExceptName);
             }
         }
 
-        return ruleApplyArr[UnityEngine.Random.Range(0, ruleApplyArr.Count)];
+        return candidates[UnityEngine.Random.Range(0, candidates.Count)];
     }
 
     public static int GetDailyBonus()

@@ -427,11 +427,11 @@ public class GamePlayUI : MonoBehaviour
 						}
 				}
 				GameManager.instance.remainingCard = cardDeck.Last ();
-				var p = CheckForCardInAllPlayers (checkCardRank, checkCardSuit);
+				var cardHolder = CheckForCardInAllPlayers (checkCardRank, checkCardSuit);
 
-				if (p != GameManager.instance.user) {
+				if (cardHolder != GameManager.instance.user) {
 						ShowRemainingCard ();
-						AllotLastCardToAI (p);
+						AllotLastCardToAI (cardHolder);
 				} else {
 						ShowRemainingCard ();
 						RemainingCard.GetComponent<Button> ().interactable = true;

@@ -769,7 +769,7 @@ public class GameResultInteraction : MonoBehaviour
 	{
 		int ai1 = ai1HandPointForSet;
 		int ai2 = ai2HandPointForSet;
-		int u = userHandPointForSet;
+		int user = userHandPointForSet;
 
 		GameManager.instance.ai_1_points_till_now.Add(ai1HandPointForSet);
 		GameManager.instance.ai_2_points_till_now.Add(ai2HandPointForSet);
@@ -779,7 +779,7 @@ public class GameResultInteraction : MonoBehaviour
 		{
 			ai1 += ai1HandBonusPointForSet;
 			ai2 += ai2HandBonusPointForSet;
-			u += userHandBonusPointForSet;
+			user += userHandBonusPointForSet;
 
 			GameManager.instance.ai_1_points_till_now.Add(ai1HandBonusPointForSet);
 			GameManager.instance.ai_2_points_till_now.Add(ai2HandBonusPointForSet);
@@ -788,7 +788,7 @@ public class GameResultInteraction : MonoBehaviour
 
 		GameManager.instance.ai1.totalPoints += ai1;
 		GameManager.instance.ai2.totalPoints += ai2;
-		GameManager.instance.user.totalPoints += u;
+		GameManager.instance.user.totalPoints += user;
 
 		GameManager.instance.SetAi1Points(GameManager.instance.ai1.totalPoints);
 		GameManager.instance.SetAi2Points(GameManager.instance.ai2.totalPoints);
@@ -1207,11 +1207,11 @@ public class GameResultInteraction : MonoBehaviour
 
 		dialog.SetCurrentSetBonusPoints(userHandBonusPointForSet.ToString(), ai1HandBonusPointForSet.ToString(), ai2HandBonusPointForSet.ToString());
 
-		int u = userHandPointForSet + userHandBonusPointForSet;
+		int user = userHandPointForSet + userHandBonusPointForSet;
 		int ai_1 = ai1HandPointForSet + ai1HandBonusPointForSet;
 		int ai_2 = ai2HandPointForSet + ai2HandBonusPointForSet;
 
-		dialog.SetCurrentSetTotalPoints(u.ToString(), ai_1.ToString(), ai_2.ToString());
+		dialog.SetCurrentSetTotalPoints(user.ToString(), ai_1.ToString(), ai_2.ToString());
 
 	}
 

@@ -18,12 +18,12 @@ public class HowToPlayDialog : MonoBehaviour {
 
 	private void OnEnable()
 	{
-		GoogleAd ADS =GameObject.FindObjectOfType<GoogleAd>() as GoogleAd;
-		interstitial = ADS.interstitial;
+		GoogleAd ad = GameObject.FindObjectOfType<GoogleAd>();
+		interstitial = ad.interstitial;
 	
 		if (interstitial != null && interstitial.IsLoaded() && GameManager.instance.ShowAds ()) {
 			interstitial.Show ();
-			ADS.RequestInterstitial ();
+			ad.RequestInterstitial ();
 		}
 	}
 	private void OnDisable()

@@ -7,8 +7,8 @@ using OneSignalPush.MiniJSON;
 public class OneSignalScript : MonoBehaviour
 {
 
-    static OneSignal.NotificationReceived rs;
-    static OneSignal.NotificationOpened rt;
+    static OneSignal.NotificationReceived notificationReceived;
+    static OneSignal.NotificationOpened notificationOpened;
 
 
     private static string oneSignalAppId = "YOUR_ONESIGNAL_APP_ID";

@@ -102,8 +102,8 @@ public class PlayDialog : MonoBehaviour {
         playButton.interactable = false;
         closeButton.interactable = false;
         SoundManager.instance.ButtonClickSound();
-        int minbet = PointAmount * ChipAmount;
-        if ((GameManager.instance.user.chips - minbet) >= 0)
+        int bet = PointAmount * ChipAmount;
+        if ((GameManager.instance.user.chips - bet) >= 0)
         {
             GameManager.instance.CurrentTableChips = ChipAmount;
             GameManager.instance.CurrentTablePoints = PointAmount;
@@ -115,24 +115,24 @@ public class PlayDialog : MonoBehaviour {
             if (GameManager.instance.user != null)
                 GameManager.instance.user.clearForNewGame();
 
-            GameManager.instance.user.SubtractChips(minbet);
+            GameManager.instance.user.SubtractChips(bet);
             GameManager.instance.SetPlayerChips(GameManager.instance.user.chips);
 
             if (GameManager.instance.ai1 != null)
             {
-                GameManager.instance.ai1.SubtractChips(minbet);
+                GameManager.instance.ai1.SubtractChips(bet);
                 GameManager.instance.SetAi1Chips(GameManager.instance.ai1.chips);
             }
             if (GameManager.instance.ai2 != null)
             {
-                GameManager.instance.ai2.SubtractChips(minbet);
+                GameManager.instance.ai2.SubtractChips(bet);
                 GameManager.instance.SetAi2Chips(GameManager.instance.ai2.chips);
             }
 
             GameObject ChipAmountSubtractTextObj = Instantiate(Resources.Load("ChipAmountAnimation")) as GameObject;
             ChipAmountSubtractTextObj.name = "ChipAmountAnimation";
             ChipAmountSubtractTextObj.transform.SetParent(transform, false);
-            ChipAmountSubtractTextObj.GetComponent<Text>().text = "-" + minbet;
+            ChipAmountSubtractTextObj.GetComponent<Text>().text = "-" + bet;
             Animator anim = ChipAmountSubtractTextObj.GetComponent<Animator>();
             if (!anim.enabled)
             {

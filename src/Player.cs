@@ -71,8 +71,8 @@ public class Player
     {
         if (cardList != null)
         {
-            int isFourFound = cardList.GroupBy(x => x.Rank).Count(group => group.Count() == 4);
-            return isFourFound;
+            int fourCount = cardList.GroupBy(x => x.Rank).Count(group => group.Count() == 4);
+            return fourCount;
         }
 
         return 0;

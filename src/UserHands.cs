@@ -333,7 +333,7 @@ public class UserHands : MonoBehaviour
         if (list != null && list.Count == 3)
         {
             GameObject emptyPositionHandsObjects = GetEmptyPositionHandsObjects();
-            List<GameObject> cardsToBeTransi = new List<GameObject>();
+            List<GameObject> cardsToTransition = new List<GameObject>();
 
             for (int i = 0; i < userCardsGameObject.Length; i++)
             {
@@ -342,20 +342,20 @@ public class UserHands : MonoBehaviour
                     UserHandCardSelection userHandCardSelect = userCardsGameObject[i].GetComponent<UserHandCardSelection>();
                     if (userHandCardSelect.isRaised && list.Contains(userHandCardSelect.card))
                     {
-                        cardsToBeTransi.Add(userCardsGameObject[i]);
+                        cardsToTransition.Add(userCardsGameObject[i]);
                     }
                 }
             }
             // transitional animation from card selection into hand
-            if (cardsToBeTransi.Count == 3)
+            if (cardsToTransition.Count == 3)
             {
 
                 // Function to sort the list of card based on rank
-                cardsToBeTransi.Sort((x, y) => x.GetComponent<UserHandCardSelection>().card.Rank.CompareTo(y.GetComponent<UserHandCardSelection>().card.Rank));
-                for (int i = 0; i < cardsToBeTransi.Count; i++)
+                cardsToTransition.Sort((x, y) => x.GetComponent<UserHandCardSelection>().card.Rank.CompareTo(y.GetComponent<UserHandCardSelection>().card.Rank));
+                for (int i = 0; i < cardsToTransition.Count; i++)
                 {
-                    UserHandCardSelection userHandCardSelect = cardsToBeTransi[i].GetComponent<UserHandCardSelection>();
-                    userHandCardSelect.MoveCard(cardsToBeTransi[i].transform, emptyPositionHandsObjects.transform.GetChild(i));
+                    UserHandCardSelection userHandCardSelect = cardsToTransition[i].GetComponent<UserHandCardSelection>();
+                    userHandCardSelect.MoveCard(cardsToTransition[i].transform, emptyPositionHandsObjects.transform.GetChild(i));
                     userHandCardSelect.HideCard();
                     userHandCardSelect.DropCard();
                 }
