@@ -410,12 +410,6 @@ public class AIHandsManager
                     {
                         hand.handCards[j].isInHand = true;
                     }
-
-                    string bj = " ";
-                    hand.handCards.ForEach((c) =>
-                    {
-                        bj += "\tcard: " + c.ToString() + " isInHand: " + c.isInHand;
-                    });
                 }
             }
         }
@@ -931,8 +925,6 @@ public class AIHandsManager
                 rankOfPairs = new List<int>();
                 List<Card> temporaryHand = new List<Card>();
                 tmp = tmp.OrderBy(x => x.Rank).ToList();
-
-                var numberOfTmp = tmp.Count;
 
                 if (tmp.GroupBy(x => x.Rank).Any(y => y.Count() == 2))
                 {

@@ -92,7 +92,7 @@ public class GameEndDialog : MonoBehaviour
         }
         else
         {
-            GameObject obj = Instantiate(NotEnoughChipsToPlayAgainDialogPrefab) as GameObject;
+            GameObject obj = Instantiate(NotEnoughChipsToPlayAgainDialogPrefab);
             obj.name = "NotEnoughChipsToPlayAgainDialog";
             obj.transform.SetParent(this.transform.parent, false);
             obj.transform.localPosition = Vector3.zero;

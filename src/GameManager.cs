@@ -289,8 +289,7 @@ public class GameManager : MonoBehaviour
     private string GetRandomAIName(string ExceptName = null)
     {
         List<string> candidates = null;
-        int num = UnityEngine.Random.Range(0, 2);
-        if (num == 0)
+        if (UnityEngine.Random.Range(0, 2) == 0)
         {
             candidates = maleNames.ToList();
         }

@@ -448,13 +448,11 @@ public class GamePlayUI : MonoBehaviour
 				if (AIPlayer == GameManager.instance.ai1) {
 						GameManager.instance.ai1.cardList.Add (cardDeck.Last ());
 						Image lastObj = ai1CardsDisplay.Last ();
-						GameObject finalLastObj = lastObj.gameObject;
-						lastCoroutine = StartCoroutine (moveLastCardPositionWithRotation (RemainingCard.transform, finalLastObj.transform, 1f, finalLastObj.GetComponent<Image> ()));
+						lastCoroutine = StartCoroutine (moveLastCardPositionWithRotation (RemainingCard.transform, lastObj.transform, 1f, lastObj));
 				} else if (AIPlayer == GameManager.instance.ai2) {
 						GameManager.instance.ai2.cardList.Add (cardDeck.Last ());
 						Image lastObj = ai2CardsDisplay.Last ();
-						GameObject finalLastObj = lastObj.gameObject;
-						lastCoroutine = StartCoroutine (moveLastCardPositionWithRotation (RemainingCard.transform, finalLastObj.transform, 1f, finalLastObj.GetComponent<Image> ()));
+						lastCoroutine = StartCoroutine (moveLastCardPositionWithRotation (RemainingCard.transform, lastObj.transform, 1f, lastObj));
 				}
 		}
 

@@ -59,9 +59,7 @@ public class GoogleAd : MonoBehaviour
     //Request Banner Ad
     public void RequestBanner()
     {
-        string adUnitId;
-
-        adUnitId = "YOUR_BANNER_AD_UNIT_ID";
+        string adUnitId = "YOUR_BANNER_AD_UNIT_ID";
 
         string crntScene = SceneManager.GetActiveScene().name;
         // Only the Home scene puts the banner at the bottom; every other scene, including unlisted
@@ -106,9 +104,7 @@ public class GoogleAd : MonoBehaviour
     //Request Reward Based Video Ad 
     public void RequestRewardBasedVideo()
     {
-        string adUnitId;
-
-        adUnitId = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
+        string adUnitId = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
 
         rewardBasedVideo.LoadAd(CreateAdRequest(), adUnitId);
     }
@@ -116,9 +112,7 @@ public class GoogleAd : MonoBehaviour
     //Request Interstitial Ad 
     public void RequestInterstitial()
     {
-        string adUnitId;
-
-        adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+        string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
         interstitial = new InterstitialAd(adUnitId);
         
@@ -140,9 +134,7 @@ public class GoogleAd : MonoBehaviour
     //Request Video Interstitial 
     private void RequestVideoInterstitial()
     {
-        string adUnitId;
-
-        adUnitId = "YOUR_VIDEO_INTERSTITIAL_AD_UNIT_ID";
+        string adUnitId = "YOUR_VIDEO_INTERSTITIAL_AD_UNIT_ID";
 
         videoInterstitial = new InterstitialAd(adUnitId);
         // Called when an ad request has successfully loaded.

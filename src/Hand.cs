@@ -231,6 +231,6 @@ public class Hand
     {
         // Exactly two distinct ranks among three cards means a pair. A trio gives one rank and
         // does not match.
-        return this.handCards.GroupBy(x => x.Rank).Count() == 2 ? true : false;
+        return this.handCards.GroupBy(x => x.Rank).Count() == 2;
     }
 }

@@ -13,7 +13,7 @@ public class NotEnoughChipsDialog : MonoBehaviour {
     public GameObject RewardDialogPrefab;
     private void OnEnable()
     {
-        GoogleAd ads = GameObject.FindObjectOfType<GoogleAd>() as GoogleAd;
+        GoogleAd ads = GameObject.FindObjectOfType<GoogleAd>();
         rewardBasedVideo = ads.rewardBasedVideo;
     }
 

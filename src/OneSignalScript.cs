@@ -2,7 +2,6 @@ using UnityEngine;
 using OneSignalPush.MiniJSON;
 
 using System.Collections.Generic;
-using OneSignalPush.MiniJSON;
 
 public class OneSignalScript : MonoBehaviour
 {

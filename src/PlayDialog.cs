@@ -139,7 +139,7 @@ public class PlayDialog : MonoBehaviour {
                 anim.enabled = true;
                 RuntimeAnimatorController ac = anim.runtimeAnimatorController;
                 float animationClipDuration = 0;
-                for (int i = 0; i < ac.animationClips.ToList().Count; i++)
+                for (int i = 0; i < ac.animationClips.Length; i++)
                 {
                     if (ac.animationClips[i].name == "ReverseChipAmountAnimation")
                     {

@@ -177,13 +177,13 @@ public class SortCheck : MonoBehaviour
     /// </summary>
     public string getSuit(int i)
     {
-        if ((i) == 0)
+        if (i == 0)
             return "Heart";
-        else if ((i) == 1)
+        else if (i == 1)
             return "Diamond";
-        else if ((i) == 2)
+        else if (i == 2)
             return "Club";
-        else if ((i) == 3)
+        else if (i == 3)
             return "Spade";
 
         return "ERROR";

@@ -46,7 +46,7 @@ public class Timer : MonoBehaviour {
     {
         startTime = DateTime.Now;
         endTime = DateTime.Now.AddSeconds(intervalTimeInSec);
-        timeRemaining = intervalTimeInSec; ;
+        timeRemaining = intervalTimeInSec;
         timerStarted = true;
         timerElapsed = false;
         onTimerStart?.Invoke();

@@ -952,7 +952,6 @@ public class UserHands : MonoBehaviour
 
         public void OnContinue()
         {
-            var orderByType = hands.OrderBy(x => (int)x.typeOfHand).ThenByDescending(x => x.GetHandWeight());
             ResultCanvas.SetActive(true);
             UserHandCanvas.SetActive(false);
             
@@ -1050,7 +1049,6 @@ public class UserHands : MonoBehaviour
                 
                 if (childTrans.name != "Cancel" && childTrans.GetComponent<Image>() != null && childTrans.GetComponent<Image>().sprite != null)
                 {
-                    string image = childTrans.GetComponent<Image>().sprite.name;
                     if (GetCardFromUserObjects(childTrans.GetComponent<Image>().sprite) != null)
                     {
                         cardList.Add(GetCardFromUserObjects(childTrans.GetComponent<Image>().sprite));

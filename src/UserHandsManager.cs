@@ -136,7 +136,7 @@ public class UserHandsManager : MonoBehaviour
 
 		for (int i = 0; i < list.Count; i++)
 		{
-			Card tmp = (Card)list[i];
+			Card tmp = list[i];
 			int index = i;
 			if (i < userCardsGameObject.Length)
 			{
@@ -175,7 +175,7 @@ public class UserHandsManager : MonoBehaviour
 
 		for (int i = 0; i < userCardList.Count; i++)
 		{
-			Card tmp = (Card)userCardList[i];
+			Card tmp = userCardList[i];
 
 			bool currentlySelected = currentSelection.Contains(tmp);
 			bool selectedInFinalHand = cardsSelectedForHands.Contains(tmp);
@@ -213,7 +213,7 @@ public class UserHandsManager : MonoBehaviour
 
 		for (int i = 0; i < userCardList.Count; i++)
 		{
-			Card tmp = (Card)userCardList[i];
+			Card tmp = userCardList[i];
 
 			bool currentlySelected = currentSelection.Contains(tmp);
 			bool selectedInFinalHand = cardsSelectedForHands.Contains(tmp);
