@@ -313,7 +313,7 @@ public class GamePlayUI : MonoBehaviour
 								var cardIndex = items.IndexOf (cardItem);
 
 								float arc = 2.5f;
-								float startfrom = 0.7853982f;
+								float startfrom = Mathf.PI / 4f;
 								var finalAngle = ((centreOfArc - cardIndex) * arc * Mathf.PI) + startfrom + 90f;
 
 								if (ai1Cards) {
@@ -335,7 +335,7 @@ public class GamePlayUI : MonoBehaviour
 								var cardIndex = items.IndexOf (cardItem);
 
 								float arc = 3f;
-								float startfrom = 0.3926991f;
+								float startfrom = Mathf.PI / 8f;
 								var finalAngle = ((centreOfArc - cardIndex) * arc * Mathf.PI) + startfrom + 90f;
 
 								if (ai1Cards) {

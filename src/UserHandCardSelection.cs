@@ -122,7 +122,7 @@ public class UserHandCardSelection : MonoBehaviour
         duplicate.name = "selectedCard";
         duplicate.transform.SetParent(origin.parent);
         duplicate.transform.localPosition = origin.localPosition;
-        duplicate.transform.localScale = new Vector3(1, 1, 1);
+        duplicate.transform.localScale = Vector3.one;
         duplicate.tag = "Untagged";
         if (duplicate.GetComponent<UserHandCardSelection>() != null)
         {
@@ -140,7 +140,7 @@ public class UserHandCardSelection : MonoBehaviour
         duplicate.name = "selectedCard";
         duplicate.transform.SetParent(origin.parent);
         duplicate.transform.localPosition = origin.localPosition;
-        duplicate.transform.localScale = new Vector3(1, 1, 1);
+        duplicate.transform.localScale = Vector3.one;
         duplicate.tag = "Untagged";
         if (showDestination)
         {

@@ -32,7 +32,7 @@ namespace TMPro.Examples
                     // Create new Text GameObject.
                     GameObject go = new GameObject();
                     // Every label is placed at the origin, so all of them overlap in one spot.
-                    go.transform.position = new Vector3(0, 0, 0);
+                    go.transform.position = Vector3.zero;
 
                     // Add TextMeshPro component.
                     TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
@@ -47,7 +47,7 @@ namespace TMPro.Examples
 
                     // Create new Text GameObject.
                     GameObject go = new GameObject();
-                    go.transform.position = new Vector3(0, 0, 0);
+                    go.transform.position = Vector3.zero;
 
                     TextMesh textMesh = go.AddComponent<TextMesh>();
                     // TextMesh draws with its renderer's material, so the material must come from
