@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public class GameResultInteraction : MonoBehaviour
 {
-	List<Image> list = new List<Image>();
+	List<Image> aiCards = new List<Image>();
 
 	// AI cards
 	public List<Image> ai_1_cards;
@@ -339,7 +339,7 @@ public class GameResultInteraction : MonoBehaviour
 
 			if (player == GameManager.instance.ai1)
 			{
-				list = ai_1_cards;
+				aiCards = ai_1_cards;
 
 				hand = GameManager.instance.ai1.finalHand[currentHandIndex];
 
@@ -347,7 +347,7 @@ public class GameResultInteraction : MonoBehaviour
 			}
 			else if (player == GameManager.instance.ai2)
 			{
-				list = ai_2_cards;
+				aiCards = ai_2_cards;
 				hand = GameManager.instance.ai2.finalHand[currentHandIndex];
 
 				hand_obj = Ai_2_hand;
@@ -361,18 +361,18 @@ public class GameResultInteraction : MonoBehaviour
 
 
 
-			if (list.Count > 0 && list.Count % 3 == 0)
+			if (aiCards.Count > 0 && aiCards.Count % 3 == 0)
 			{
 				for (int i = 0; i < 3; i++)
 				{
 					if (disabled_Ai_Cards == null) { disabled_Ai_Cards = new List<Image>(); }
 
-					disabled_Ai_Cards.Add(list[0]);
-					list[0].GetComponent<Image>().sprite = Resources.Load("Cards/" + hand.handCards[i].ToString(), typeof(Sprite)) as Sprite;
-					StartCoroutine(moveAICard(list[0].transform, hand_obj.transform.GetChild(i), 1, player, i, hand));
+					disabled_Ai_Cards.Add(aiCards[0]);
+					aiCards[0].GetComponent<Image>().sprite = Resources.Load("Cards/" + hand.handCards[i].ToString(), typeof(Sprite)) as Sprite;
+					StartCoroutine(moveAICard(aiCards[0].transform, hand_obj.transform.GetChild(i), 1, player, i, hand));
 
-					list.RemoveAt(0);
-					Arrange(list);
+					aiCards.RemoveAt(0);
+					Arrange(aiCards);
 				}
 			}
 		}
